@@ -162,7 +162,8 @@ public class CarController : MonoBehaviour
 		crashed = false;
 
 		nextSignal = SignalType.None;
-
+		signal = SignalType.None;
+		stopSignal = false;
 
 		for (int i = 0; i < stopSignals.Length; i++)
 		{

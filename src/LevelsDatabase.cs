@@ -73,5 +73,7 @@ public class LevelsDatabase : ScriptableObject {
     
     [Button]
     public void GetDataForRemoteSet() {
+        // The remote config names levels by their indices in allLevels.
+        Debug.Log(string.Join(",", levelsForRemoteSet.ConvertAll(l => allLevels.IndexOf(l))));
     }
 }

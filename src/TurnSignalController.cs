@@ -22,11 +22,11 @@ public class TurnSignalController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stops the particles but leaves state unchanged, so a later SetState with the same value is
-	/// skipped.
+	/// Stops the particles and clears state, so the next SetState(true) plays them again.
 	/// </summary>
 	public void Reset()
 	{
+		state = false;
 		particles.Stop();
 		if (setColorOnStart)
 		{

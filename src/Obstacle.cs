@@ -1,0 +1,15 @@
+[System.Serializable]
+public struct Obstacle
+{
+	public bool enabled;
+
+	public bool hasObstacle;
+}
+
+public enum SignalType
+{
+	None,
+	Left,
+	Right,
+	Both
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class ScreenOrientation
+{
+	public static bool IsVertical => Screen.height > Screen.width;
+}
