@@ -24,7 +24,7 @@ public class LevelsAndGameTests : SceneTest
 		Assert.True(old == null);
 		// Past the two start levels, the pattern's first entry: Medium.
 		Assert.Equal(Complexity.Medium, scene.game.CurrentLevel.complexity);
-		Assert.Equal(3, PlayerPrefs.GetInt(GameController.LevelKey) + 1);
+		Assert.Equal(2, PlayerPrefs.GetInt(GameController.LevelKey));
 	}
 
 	[Fact]
