@@ -220,7 +220,7 @@ public class CameraController : MonoBehaviour
 
 	/// <summary>
 	/// Picks a random completion angle if any are configured; with an empty array the previously
-	/// chosen angle is reused.
+	/// chosen angle is reused, or the default preset while none has been chosen.
 	/// </summary>
 	public void LevelComplete()
 	{
@@ -228,6 +228,8 @@ public class CameraController : MonoBehaviour
 
 		if (levelCompleteCameraAngles.Length > 0)
 			levelCompleteCameraAngle = levelCompleteCameraAngles[Random.Range(0, levelCompleteCameraAngles.Length)];
+		else if (levelCompleteCameraAngle == null)
+			levelCompleteCameraAngle = defaultCameraPreset;
 
 		// Stored so Reset can stop this coroutine when a new level starts.
 		completeAnimation = this.StartLerp(levelCompleteAnimationDuration, AnimatedMoveCamera, () => { });

@@ -118,6 +118,8 @@ public class DailyMissionsController : MonoBehaviour
         // controller.
         daily = cm;
 
+        // The day before's mission is switched off first, so only one daily mission is active.
+        DisableAllMissions();
         cm.IsActive = true;
         cm.ActivateMission();
 

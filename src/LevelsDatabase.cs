@@ -61,6 +61,7 @@ public class LevelsDatabase : ScriptableObject {
         List<Level> l = null;
         if (complexityLevels.TryGetValue(c, out l)) {
             if (except != null) {
+                l = new List<Level>(l);
                 l.Remove(except);
             }
             // The integer Random.Range excludes its upper bound, so this picks an index from 0 to

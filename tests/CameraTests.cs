@@ -45,6 +45,16 @@ public class CameraTests : SceneTest
 	}
 
 	[Fact]
+	public void LevelCompleteWithNoPresetsConfiguredHoldsTheDefaultPreset()
+	{
+		Rig.levelCompleteCameraAngles = new CameraPositionsPreset[0];
+		StandInEngine.Run(0.5f);
+		scene.game.CompleteLevel();
+		StandInEngine.Run(Rig.levelCompleteAnimationDuration + 0.1f);
+		Near(Rig.defaultCameraPreset.mainPosition, Rig.playerAnchor.localPosition, 0.001f);
+	}
+
+	[Fact]
 	public void SpectateLooksAtTheFirstBotAndNextBotPicksABot()
 	{
 		Rig.enableSpectate = true;

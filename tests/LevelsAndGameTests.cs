@@ -42,6 +42,7 @@ public class LevelsAndGameTests : SceneTest
 		Assert.Equal(Complexity.Medium, db.GetLevel(4).complexity);
 
 		for (int i = 0; i < 10; i++) Assert.Same(easy2, db.GetComplexityElement(Complexity.Easy, db.allLevels[0]));
+		Assert.Same(db.allLevels[0], db.GetComplexityElement(Complexity.Easy, easy2));
 
 		db.debug = true;
 		db.debugLevel = easy2;
