@@ -205,8 +205,6 @@ public class CarController : MonoBehaviour
 		pos.y = GetFloorPosition();
 		transform.position = pos;
 
-		var dd = (first.transform.position - second.transform.position);
-
 		InitWaypoints();
 
 		pos = previous + (next - previous) * dist;
