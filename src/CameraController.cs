@@ -193,7 +193,7 @@ public class CameraController : MonoBehaviour
 		}
 		else if (GameController.State == GameState.Completed && enableAnimation)
 		{
-		    // The three *New* targets are only assigned by their field defaults in the shown code.
+		    // The three *New* targets are never assigned, so they hold their defaults.
 		    mainCameraAnchor.transform.localRotation = Quaternion.Lerp(mainCameraAnchor.transform.localRotation, mainCameraAnchorNewRotation, Time.deltaTime * rotateLerp);
 		    playerAnchor.localPosition = Vector3.Lerp(playerAnchor.localPosition, playerAnchorNewPos, Time.deltaTime * rotateLerp);
 		    playerRotationAnchor.localPosition = Vector3.Lerp(playerRotationAnchor.localPosition, playerRotationAnchorNewPos, Time.deltaTime * rotateLerp);

@@ -148,8 +148,7 @@ public class CarController : MonoBehaviour
 
 		StopAllCoroutines();
 
-		// Both fields get the same new Obstacle instance; if Obstacle is a class, later writes to
-		// one show in the other.
+		// Obstacle is a struct, so each side gets its own copy.
 		leftObstacle = rightObstacle = new Obstacle { enabled = true, hasObstacle = false };
 
 		axelerationMove = GameSettings.Data.gameplay.CarsMoveAxeleration;
@@ -201,7 +200,7 @@ public class CarController : MonoBehaviour
 		if(startWaypoint == null) startWaypoint = previousWaypoint;
 
 		Vector3 pos = transform.position;
-		// Floor probe uses layer 1024 (layer 10) only, within 5 units below.
+		// Floor probe hits layer 10 only (mask 1024), within 5 units below.
 		pos.y = GetFloorPosition();
 		transform.position = pos;
 
@@ -340,8 +339,7 @@ public class CarController : MonoBehaviour
 
 	protected void CastRayToObstackle(float length, float angle, bool isleft)
 	{
-		// Assigning to obs only touches the original if Obstacle is a reference type; the hit
-		// branch writes to the fields directly.
+		// obs is a copy of the side's struct, so the hit branch writes to the fields directly.
 		Obstacle obs = isleft ? leftObstacle : rightObstacle;
 		RaycastHit hit;
 		Vector3 dir = Quaternion.AngleAxis(angle, Vector3.up) * ((isForward ? -1 : 1) * transform.forward);
